@@ -1,0 +1,57 @@
+using System.Windows.Forms;
+
+namespace CTBent
+{
+    public partial class PrintSelectionForm : Form
+    {
+        /// <summary>
+        /// Stays null until the caller sets _PrintSelection; updateThisTable dereferences it, so it
+        /// must be assigned before setupInitWindow.
+        /// </summary>
+        private ValneTia.PrintSelection m_PrintSelection = null;
+        public ValneTia.PrintSelection _PrintSelection
+        {
+            set { m_PrintSelection = value; }
+            get { return m_PrintSelection; }
+        }
+
+        public PrintSelectionForm()
+        {
+            InitializeComponent();
+        }
+
+        public void setupInitWindow()
+        {
+            updateThisTable();
+        }
+        /// <summary>
+        /// Rows are rebuilt in model order, so a grid row index is the print item index passed to
+        /// reversePrintItem.
+        /// </summary>
+        private void updateThisTable()
+        {
+            this.dataGridView1.Rows.Clear();
+            int itemCount = this.m_PrintSelection.getPrintItemNumber();
+            for (int i = 0; i < itemCount; i++)
+            {
+                string tmpItem = this.m_PrintSelection.getPrintItemName(i);
+                bool tmpSelection = this.m_PrintSelection.getIfPrintThisItem(i);
+                this.dataGridView1.Rows.Add(tmpItem, tmpSelection);
+            }
+        }
+
+        /// <summary>
+        /// Column 1 is the checkbox column, so only clicks there flip an item; the grid is then
+        /// rebuilt from the model rather than trusting the cell's own checked state.
+        /// </summary>
+        private void dataGridView1_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            int tmpRowIdx = this.dataGridView1.CurrentCell.RowIndex;
+            if (this.dataGridView1.CurrentCell.ColumnIndex == 1)
+            {
+                this.m_PrintSelection.reversePrintItem(tmpRowIdx);
+                this.updateThisTable();
+            }
+        }
+    }
+}

@@ -44,6 +44,7 @@ namespace CTBent
             // btnPrint
             // 
             this.btnPrint.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnPrint.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btnPrint.Location = new System.Drawing.Point(600, 456);
             this.btnPrint.Name = "btnPrint";
             this.btnPrint.Size = new System.Drawing.Size(75, 23);

@@ -47,6 +47,7 @@ namespace ValneTiaExample
 
             DataGridView dgv = new DataGridView();
             dgv.Tag = "Rebar Areas";
+            dgv.AllowUserToAddRows = false;
             dgv.Columns.Add("Size", "Bar Size");
             dgv.Columns.Add("Area", "Area (in2)");
             foreach (int barSz in MyConstants.getRebarSzList())

@@ -122,16 +122,16 @@ namespace ValneTia
         public bool equal(ColorSetting oldColorSet)
         {
             if (!m_ColorSettingData.equal(oldColorSet._ColorSettingData)) return false;
-            if (m_BkGroundColor != oldColorSet._BkGroundColor) return false;
-            if (m_TextColor != oldColorSet._TextColor) return false;
+            if (m_BkGroundColor.ToArgb() != oldColorSet._BkGroundColor.ToArgb()) return false;
+            if (m_TextColor.ToArgb() != oldColorSet._TextColor.ToArgb()) return false;
             if (m_TextSize != oldColorSet._TextSize) return false;
             if (m_TextFmt != oldColorSet._TextFmt) return false;
-            if (m_LineColor != oldColorSet._LineColor) return false;
-            if (m_LoadLineColor != oldColorSet._LoadLineColor) return false;
-            if (m_NodeNumberColor != oldColorSet._NodeNumberColor) return false;
-            if (m_EleNumberColor != oldColorSet.m_EleNumberColor) return false;
-            if (m_NodeMarkColor != oldColorSet._NodeMarkColor) return false;
-            if (m_EleMarkColor != oldColorSet._EleMarkColor) return false;
+            if (m_LineColor.ToArgb() != oldColorSet._LineColor.ToArgb()) return false;
+            if (m_LoadLineColor.ToArgb() != oldColorSet._LoadLineColor.ToArgb()) return false;
+            if (m_NodeNumberColor.ToArgb() != oldColorSet._NodeNumberColor.ToArgb()) return false;
+            if (m_EleNumberColor.ToArgb() != oldColorSet.m_EleNumberColor.ToArgb()) return false;
+            if (m_NodeMarkColor.ToArgb() != oldColorSet._NodeMarkColor.ToArgb()) return false;
+            if (m_EleMarkColor.ToArgb() != oldColorSet._EleMarkColor.ToArgb()) return false;
 
             return true;
         }

@@ -32,13 +32,21 @@ namespace ValneTia.Tests
             Assert.Equal(expected.ToArgb(), actual.ToArgb());
         }
 
-        private int drawnPixels()
+        // pixels that are no longer the black background, in x0..x1-1, y0..y1-1
+        private int drawnPixels(int x0 = 0, int y0 = 0, int x1 = 500, int y1 = 400)
         {
             int count = 0;
-            for (int x = 0; x < m_Bitmap.Width; x++)
-                for (int y = 0; y < m_Bitmap.Height; y++)
+            for (int x = x0; x < x1; x++)
+                for (int y = y0; y < y1; y++)
                     if (pixel(x, y).ToArgb() != Color.Black.ToArgb()) count++;
             return count;
+        }
+
+        private void drawRulers(bool gridLinesOn)
+        {
+            m_Canvas._bGridLinesOn = gridLinesOn;
+            m_Canvas._HRuler.drawRuler(m_Canvas._Graphics);
+            m_Canvas._VRuler.drawRuler(m_Canvas._Graphics);
         }
 
         [Fact]
@@ -89,9 +97,7 @@ namespace ValneTia.Tests
         [Fact]
         public void RulersDrawGridLinesWithFootZeroInYellow()
         {
-            m_Canvas._bGridLinesOn = true;
-            m_Canvas._HRuler.drawRuler(m_Canvas._Graphics);
-            m_Canvas._VRuler.drawRuler(m_Canvas._Graphics);
+            drawRulers(true);
             assertColor(Color.Yellow, pixel(68, 300));
             assertColor(Color.Gray, pixel(260, 300));
             assertColor(Color.Gray, pixel(452, 300));
@@ -102,14 +108,10 @@ namespace ValneTia.Tests
         [Fact]
         public void WithoutGridLinesOnlyTheRulerStripsAreDrawn()
         {
-            m_Canvas._bGridLinesOn = false;
-            m_Canvas._HRuler.drawRuler(m_Canvas._Graphics);
-            m_Canvas._VRuler.drawRuler(m_Canvas._Graphics);
+            drawRulers(false);
             assertColor(Color.Gray, pixel(260, 10));
             assertColor(Color.Gray, pixel(10, 210));
-            for (int x = 22; x < 500; x++)
-                for (int y = 22; y < 400; y++)
-                    assertColor(Color.Black, pixel(x, y));
+            Assert.Equal(0, drawnPixels(22, 22));
         }
 
         [Fact]
@@ -121,9 +123,7 @@ namespace ValneTia.Tests
                 m_Canvas.updateScreenScale();
             }
             m_Canvas._HRuler.drawRuler(m_Canvas._Graphics);
-            for (int x = 0; x < 500; x++)
-                for (int y = 0; y < 18; y++)
-                    assertColor(Color.Black, pixel(x, y));
+            Assert.Equal(0, drawnPixels(0, 0, 500, 18));
         }
 
         [Fact]

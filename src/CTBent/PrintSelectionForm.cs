@@ -41,13 +41,13 @@ namespace CTBent
         }
 
         /// <summary>
-        /// Column 1 is the checkbox column, so only clicks there flip an item; the grid is then
+        /// Column 1 is the checkbox column, so only clicks on its rows flip an item; the grid is then
         /// rebuilt from the model rather than trusting the cell's own checked state.
         /// </summary>
         private void dataGridView1_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
-            int tmpRowIdx = this.dataGridView1.CurrentCell.RowIndex;
-            if (this.dataGridView1.CurrentCell.ColumnIndex == 1)
+            int tmpRowIdx = e.RowIndex;
+            if (e.ColumnIndex == 1 && tmpRowIdx >= 0)
             {
                 this.m_PrintSelection.reversePrintItem(tmpRowIdx);
                 this.updateThisTable();

@@ -87,8 +87,8 @@ namespace ValneTia
             {
                 PrintDialog PD = new PrintDialog();
                 PD.Document = m_printDocument1;
-                PD.AllowSelection = true;
-                PD.AllowSomePages = true;
+                PD.AllowSelection = false;
+                PD.AllowSomePages = false;
 
                 Margins mr;
                 // Margins are in hundredths of an inch. PrintPage sets its own pixel margins and
@@ -100,17 +100,17 @@ namespace ValneTia
                 if (DR == DialogResult.OK)
                 {
                     // The counters are reset before each print run, because PrintPage keeps its
-                    // position in fields between calls. m_iStartRowPrint is not reset here; it
-                    // returns to 0 only when a table finishes.
+                    // position in fields between calls.
                     m_PrintPageNumber = 0;
                     m_StartPrintDGV = 0;
+                    m_iStartRowPrint = 0;
                     m_iNext = 0;
                     m_printDocument1.Print();
                 }
             }
             catch (System.Exception ex)
             {
-                MessageBox.Show("An Error Occured While Printing", ex.ToString());
+                MessageBox.Show(ex.ToString(), "An Error Occured While Printing");
             }
         }
 
@@ -126,9 +126,9 @@ namespace ValneTia
 
             e.HasMorePages = false;
 
-            // The first paper size the printer lists is used, not the selected page size. For
-            // example, 850 x 1100 gives a print area of 770 x 970, in hundredths of an inch.
-            PaperSize ps = m_printDocument1.PrinterSettings.PaperSizes[0];
+            // The selected paper size is used. For example, 850 x 1100 gives a print area of
+            // 770 x 970, in hundredths of an inch.
+            PaperSize ps = e.PageSettings.PaperSize;
             int printAbleWidth = ps.Width - leftMargin - rightMargin;
             int printAbleHeight = ps.Height - topMargin - bottomMargin;
 
@@ -185,7 +185,7 @@ namespace ValneTia
             g.DrawString(printVersion, letterHead, tbrush, pf);
 
 
-            pf = new PointF((float)(printAreaRect.Width / 2),
+            pf = new PointF((float)(printAreaRect.X + printAreaRect.Width / 2),
             (float)(printAreaRect.Y + printAreaRect.Height + 10));
 
             // The page counter goes up once per printed page. It is reset only in print().
@@ -211,6 +211,7 @@ namespace ValneTia
                 printAreaRect.Y + printAreaRect.Height,
                 printAreaRect.X + printAreaRect.Width,
                 printAreaRect.Y + printAreaRect.Height);
+            letterHead.Dispose(); tbrush.Dispose(); tDarkBluePen.Dispose();
         }
 
         //
@@ -334,6 +335,7 @@ namespace ValneTia
                 }
             }
             #endregion - draw DataGridView Rows -
+            dgvFont.Dispose(); TheEntryPen.Dispose(); dgvFontRows.Dispose();
             if (!bDrawNextPage)
             {
                 // Once a table is finished, the next table starts from its first row.
@@ -387,6 +389,7 @@ namespace ValneTia
 
             if (m_subTitle1 != null)
             {
+                FormHeadLetterFont.Dispose();
                 FormHeadLetterFont = new Font("Courier New", 10, FontStyle.Bold);
                 FormHeadLetterSize = g.MeasureString(m_subTitle1, FormHeadLetterFont);
                 titleWith = (printAreaRect.Width - FormHeadLetterSize.Width) / 2;
@@ -397,6 +400,7 @@ namespace ValneTia
 
             if (m_subTitle2 != null)
             {
+                FormHeadLetterFont.Dispose();
                 FormHeadLetterFont = new Font("Courier New", 10, FontStyle.Bold);
                 FormHeadLetterSize = g.MeasureString(m_subTitle2, FormHeadLetterFont);
                 titleWith = (printAreaRect.Width - FormHeadLetterSize.Width) / 2;
@@ -404,6 +408,7 @@ namespace ValneTia
                 g.DrawString(m_subTitle2, FormHeadLetterFont, FormHeadBrush, FormHeadLetterPosition);
                 topMargin += 12;
             }
+            FormHeadLetterFont.Dispose(); FormHeadBrush.Dispose();
 
             return topMargin;
         }
@@ -468,9 +473,7 @@ namespace ValneTia
                 }
                 writer.Write("\r\n");
 
-                // Rows start from m_iStartRowPrint, which is non-zero if a print run stopped
-                // partway through a table.
-                for (int ir = m_iStartRowPrint; ir < dgv.Rows.Count; ir++)
+                for (int ir = 0; ir < dgv.Rows.Count; ir++)
                 {
                     for (int ic = 0; ic < dgv.Columns.Count; ic++)
                     {

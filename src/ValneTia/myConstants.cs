@@ -52,6 +52,7 @@ namespace ValneTia
             {
                 SolidBrush bgBrush = new SolidBrush(m_TextFormat._BackGroundColor);
                 g.FillRectangle(bgBrush, m_DrawAreaRect.X, m_DrawAreaRect.Y, m_DrawAreaRect.Width, m_DrawAreaRect.Height);
+                bgBrush.Dispose();
             }
 
             //word wrap
@@ -119,6 +120,7 @@ namespace ValneTia
                 g.DrawString(s, font, bthput, ptLoc);
                 yLoc += size.Height;
             }
+            bthput.Dispose();
 
             Pen myPen = m_TextFormat._PenOfFrame;
             // A frame pen of width 0 means no frame. A null pen throws here.
@@ -402,10 +404,10 @@ namespace ValneTia
             int dExp = (int)Math.Log10(dVal);
 
             // Rounds the magnitude up at the last kept digit, then restores the sign. Example:
-            // 0.1234 with nDigit 2 gives dExp 0, (int)(12.34+1)=13, so 0.13. Zero input gives
+            // 0.1234 with nDigit 2 gives dExp 0, Math.Ceiling(12.34)=13, so 0.13. Zero input gives
             // Log10 of 0, which is negative infinity, so the int cast does not yield a usable
             // exponent.
-            double retVal = (int)(dVal * Math.Pow(10, -dExp) * Math.Pow(10, nDigit)+1) * Math.Pow(10, -nDigit) * Math.Pow(10, dExp) * siAng;
+            double retVal = (int)Math.Ceiling(dVal * Math.Pow(10, -dExp) * Math.Pow(10, nDigit)) * Math.Pow(10, -nDigit) * Math.Pow(10, dExp) * siAng;
             return retVal;
         }
 
@@ -660,11 +662,13 @@ namespace ValneTia
             {
                 SolidBrush bgBrush = new SolidBrush(m_backColor);
                 g.FillRectangle(bgBrush, boxRect);
+                bgBrush.Dispose();
             }
             if (m_lineThick > 0)
             {
                 Pen myPen = new Pen(Color.Black, (float)m_lineThick);
                 g.DrawRectangle(myPen, boxRect);
+                myPen.Dispose();
             }
             if (m_str.Trim().Equals(""))
                 return;
@@ -673,29 +677,28 @@ namespace ValneTia
             List<string> vector = new List<string>();
             int maxWidth = (int)m_rect.Width - 2 * m_margin.Width;
             string currentString = words[0];
-            int fontSize = 100;
-            SizeF size = g.MeasureString(currentString, m_font, fontSize);
+            SizeF size = g.MeasureString(currentString, m_font);
             for (int i = 1; i < words.Count(); ++i)
             {
                 string appW = words[i] + " ";
-                SizeF szAppW = g.MeasureString(appW, m_font, fontSize);
+                SizeF szAppW = g.MeasureString(appW, m_font);
                 // Each appended word is measured with a trailing space and summed, which is an
                 // estimate. maxWidth excludes both side margins.
                 if ((size.Width + szAppW.Width) < maxWidth)
                 {
                     currentString = currentString + " " + words[i];
-                    size = size + g.MeasureString(appW, m_font, fontSize);
+                    size = size + g.MeasureString(appW, m_font);
                 }
                 else
                 {
                     vector.Add(currentString);
                     currentString = words[i];
-                    size = g.MeasureString(currentString, m_font, fontSize);
+                    size = g.MeasureString(currentString, m_font);
                 }
             }
             vector.Add(currentString);
             // Line height comes from the last line only and is used for every line.
-            size = g.MeasureString(currentString, m_font, fontSize);
+            size = g.MeasureString(currentString, m_font);
             drawMystring(g, vector, (int)size.Height, x0,y0);
         }
 
@@ -724,15 +727,14 @@ namespace ValneTia
             // The colour is chosen from the whole cell text, so only a cell that is exactly "NG"
             // or "OK" is coloured.
             if (m_str.Equals("NG"))
-                mybrush = new SolidBrush(Color.Red);
+                mybrush.Color = Color.Red;
             else if (m_str.Equals("OK"))
-                mybrush = new SolidBrush(Color.Green);
+                mybrush.Color = Color.Green;
 
             for (int i = 0; i < vector.Count(); ++i)
             {
                 string s = vector[i];
-                int fontSize = 100;
-                SizeF size = g.MeasureString(s, m_font, fontSize);
+                SizeF size = g.MeasureString(s, m_font);
 
                 switch (m_hAlignment)
                 {
@@ -753,6 +755,7 @@ namespace ValneTia
                 g.DrawString(vector[i], m_font, mybrush, pt);
                 y += h;
             }
+            mybrush.Dispose();
         }
     }
 

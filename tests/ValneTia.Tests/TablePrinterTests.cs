@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing.Printing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -22,10 +23,15 @@ namespace ValneTia.Tests
             return dgv;
         }
 
+        private static PrintDocument document(TablePrinter printer)
+        {
+            return (PrintDocument)typeof(TablePrinter)
+                .GetField("m_printDocument1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(printer);
+        }
+
         private static int printedPages(TablePrinter printer)
         {
-            PrintDocument document = (PrintDocument)typeof(TablePrinter)
-                .GetField("m_printDocument1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(printer);
+            PrintDocument document = TablePrinterTests.document(printer);
             PreviewPrintController controller = new PreviewPrintController();
             document.PrintController = controller;
             document.Print();
@@ -50,6 +56,16 @@ namespace ValneTia.Tests
         }
 
         [Fact]
+        public void PrintAreaFollowsTheSelectedPaperSize()
+        {
+            Assert.Equal(2, printedPages(new TablePrinter(new List<DataGridView> { table("Areas", 50) })));
+            TablePrinter printer = new TablePrinter(new List<DataGridView> { table("Areas", 50) });
+            PrintDocument doc = document(printer);
+            doc.DefaultPageSettings.PaperSize = doc.PrinterSettings.PaperSizes.Cast<PaperSize>().First(p => p.Kind == PaperKind.Legal);
+            Assert.Equal(1, printedPages(printer));
+        }
+
+        [Fact]
         public void SavesEveryTableAsText()
         {
             TablePrinter printer = new TablePrinter(new List<DataGridView> { table("Areas", 2) });
@@ -68,6 +84,19 @@ namespace ValneTia.Tests
                 "        #0,         OK, \r\n" +
                 "        #1,         NG, \r\n\r\n\r\n";
             Assert.Equal(expected, File.ReadAllText(path));
+            File.Delete(path);
+        }
+
+        [Fact]
+        public void SavingAfterAStoppedPrintKeepsEveryRow()
+        {
+            TablePrinter printer = new TablePrinter(new List<DataGridView> { table("Areas", 60) });
+            document(printer).PrintPage += (s, e) => e.Cancel = true;
+            Assert.Equal(1, printedPages(printer));
+            string path = Path.GetTempFileName();
+            typeof(TablePrinter).GetMethod("saveDGVTable2TextFile", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(printer, new object[] { path });
+            Assert.StartsWith("        #0,", File.ReadAllLines(path)[4]);
             File.Delete(path);
         }
     }

@@ -350,6 +350,7 @@ namespace ValneTia {
             Rectangle rectCanvas = new Rectangle(0, 0, W, H);
             SolidBrush canvasBrush = new SolidBrush(color);
             m_Graphics.FillRectangle(canvasBrush, rectCanvas);
+            canvasBrush.Dispose();
         }
 
         private void updateViewBoundary() {
@@ -605,6 +606,7 @@ namespace ValneTia {
             Font font1 = new Font("Arial", m_ColorSetting._TextSize);
             SolidBrush br1 = new SolidBrush(textColor);
             g.DrawString(strDist, font1, br1, ((float)p1.X + (float)p2.X) / 2 - 15, (float)p1.Y - (shift + 15));
+            p.Dispose(); br.Dispose(); font1.Dispose(); br1.Dispose();
          }
 
         /// <summary>
@@ -642,6 +644,7 @@ namespace ValneTia {
             Font font1 = new Font("Arial", m_ColorSetting._TextSize);
             SolidBrush br1 = new SolidBrush(textColor);
             g.DrawString(strDist, font1, br1, (float)p1.X - shift - 25, ((float)p1.Y + (float)p2.Y) / 2 - 10);
+            p.Dispose(); br.Dispose(); font1.Dispose(); br1.Dispose();
          }
 
         /// <summary>
@@ -677,6 +680,7 @@ namespace ValneTia {
                            };
                 g.FillPolygon(br, aPt2);
             }
+            p.Dispose(); font1.Dispose(); br1.Dispose(); br.Dispose();
         }
 
         /// <summary>
@@ -711,6 +715,7 @@ namespace ValneTia {
                            };
                 g.FillPolygon(br, aPt2);
             }
+            p.Dispose(); font1.Dispose(); br1.Dispose(); br.Dispose();
         }
 
         /// <summary>
@@ -782,6 +787,7 @@ namespace ValneTia {
                            };
                 g.FillPolygon(br, aPt2);
             }
+            p.Dispose(); font1.Dispose(); br1.Dispose(); br.Dispose();
         }
 
         /// <summary>
@@ -802,6 +808,7 @@ namespace ValneTia {
             int y2_new = (int)(y2 - (y2 - y1) * arrowSz / lineLength);
             g.DrawLine(myPen, x2_new, y2_new, x2, y2);
             g.DrawLine(thinPen, x1, y1, x2_new, y2_new);
+            myPen.Dispose(); thinPen.Dispose();
         }
         #endregion
 
@@ -1123,6 +1130,7 @@ namespace ValneTia {
                     ds += (float)(12 / _ScreenScale);
                     k = k + 1;
                 }
+                ftRuler.Dispose(); brRuler.Dispose();
             }
         }
         #endregion
@@ -1326,6 +1334,7 @@ namespace ValneTia {
                     ds -= (float)(12 / _ScreenScale);
                     k = k + 1;
                 }
+                ftRuler.Dispose(); brRuler.Dispose();
             }
         }
         #endregion

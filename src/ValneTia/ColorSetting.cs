@@ -197,11 +197,12 @@ namespace ValneTia
             if (File.Exists(strXMLFileName))
             {
                 XmlSerializer Serializer = new XmlSerializer(typeof(ValneTia.ColorSettingData));
-                StreamReader myreader = new StreamReader(strXMLFileName);
-                // Replaces the whole data object, so recent files and start folder come from the
-                // file as well.
-                this.m_ColorSettingData = (ValneTia.ColorSettingData)Serializer.Deserialize(myreader);
-                myreader.Close();
+                using (StreamReader myreader = new StreamReader(strXMLFileName))
+                {
+                    // Replaces the whole data object, so recent files and start folder come from
+                    // the file as well.
+                    this.m_ColorSettingData = (ValneTia.ColorSettingData)Serializer.Deserialize(myreader);
+                }
 
                 this.restoreColors();
             }

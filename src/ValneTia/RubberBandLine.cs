@@ -170,6 +170,7 @@ namespace ValneTia
             tl = pictureBox.Parent.PointToClient(tl);
             Graphics pgBase = pictureBox.CreateGraphics();
             img = new Bitmap(bounds.Width, bounds.Height, pgBase);
+            pgBase.Dispose();
         }
 
         /// <summary>
@@ -184,6 +185,8 @@ namespace ValneTia
             mu = null;
             mm = null;
             md = null;
+            pg1?.Dispose();
+            pg1 = null;
         }
 
         //
@@ -214,12 +217,14 @@ namespace ValneTia
         {
             Rectangle bounds = pictureBox.ClientRectangle;
             Graphics pgBase = pictureBox.CreateGraphics();
+            Image oldImg = img;
             img = new Bitmap(bounds.Width, bounds.Height, pgBase);
             // The Bounds assignment can change the size, and the following SetBounds restores the
             // original width and height at tl.
             pictureBox.Bounds = new Rectangle(tl.X, tl.Y, bounds.Width + tl.X, bounds.Height + tl.Y);
             pictureBox.Image = img;
             pictureBox.SetBounds(tl.X, tl.Y, bounds.Width, bounds.Height, BoundsSpecified.All);
+            oldImg.Dispose();
             Graphics imgGraph = Graphics.FromImage(img);
             IntPtr dcBase = pgBase.GetHdc();
             IntPtr dcBuff = imgGraph.GetHdc();
@@ -228,6 +233,7 @@ namespace ValneTia
             // Each device context is released so that GDI+ can use both Graphics objects again.
             pgBase.ReleaseHdc(dcBase);
             imgGraph.ReleaseHdc(dcBuff);
+            pgBase.Dispose(); imgGraph.Dispose();
         }
 
 
@@ -264,10 +270,10 @@ namespace ValneTia
             }
             else
             {
-                // A new Pen is made on every call and is never disposed.
                 Pen pen1 = new Pen(Color, Width);
                 pen1.DashStyle = DashStyle;
                 g.DrawLine(pen1, p1, p2);
+                pen1.Dispose();
             }
         }
 
@@ -310,6 +316,7 @@ namespace ValneTia
                 g.DrawLine(pen1, p2.X, p1.Y, p2.X, p2.Y);
                 g.DrawLine(pen1, p1.X, p2.Y, p2.X, p2.Y);
                 g.DrawLine(pen1, p1.X, p1.Y, p1.X, p2.Y);
+                pen1.Dispose();
             }
         }
 
@@ -372,6 +379,10 @@ namespace ValneTia
                     {
                         DrawXorLine(pg1, oldP3, oldP4, true);
                         DrawXorLine(pg1, oldP5, oldP6, true);
+                        // The old crosshair may cross the new rectangle, so the rectangle is drawn
+                        // again over what its rub-out erased.
+                        if (bDrawRect == true)
+                            DrawXorRect(pg1, p1, p2, false);
                     }
                     DrawXorLine(pg1, p3, p4, false);
                     DrawXorLine(pg1, p5, p6, false);
@@ -456,6 +467,8 @@ namespace ValneTia
             oldP1 = oldP2;
 
             bDone = true;
+            this.staticTextureBrush?.Dispose();
+            this.staticPenRubout?.Dispose();
             this.staticTextureBrush = null;
             this.staticPenRubout = null;
         }

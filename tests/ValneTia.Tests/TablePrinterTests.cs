@@ -31,11 +31,21 @@ namespace ValneTia.Tests
 
         private static int printedPages(TablePrinter printer)
         {
-            PrintDocument document = TablePrinterTests.document(printer);
+            PrintDocument doc = document(printer);
             PreviewPrintController controller = new PreviewPrintController();
-            document.PrintController = controller;
-            document.Print();
+            doc.PrintController = controller;
+            doc.Print();
             return controller.GetPreviewPageInfo().Length;
+        }
+
+        private static string savedText(TablePrinter printer)
+        {
+            string path = Path.GetTempFileName();
+            typeof(TablePrinter).GetMethod("saveDGVTable2TextFile", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(printer, new object[] { path });
+            string text = File.ReadAllText(path);
+            File.Delete(path);
+            return text;
         }
 
         [Fact]
@@ -71,9 +81,6 @@ namespace ValneTia.Tests
             TablePrinter printer = new TablePrinter(new List<DataGridView> { table("Areas", 2) });
             printer.insertPrintNode(0, table("Weights", 1));
             printer._subTitle1 = "Bent 1";
-            string path = Path.GetTempFileName();
-            typeof(TablePrinter).GetMethod("saveDGVTable2TextFile", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(printer, new object[] { path });
             string nl = Environment.NewLine;
             string expected =
                 "Report of, Weights" + nl + "Bent 1" + nl + nl +
@@ -83,8 +90,7 @@ namespace ValneTia.Tests
                 "  Bar Size,      Check, \r\n" +
                 "        #0,         OK, \r\n" +
                 "        #1,         NG, \r\n\r\n\r\n";
-            Assert.Equal(expected, File.ReadAllText(path));
-            File.Delete(path);
+            Assert.Equal(expected, savedText(printer));
         }
 
         [Fact]
@@ -93,11 +99,7 @@ namespace ValneTia.Tests
             TablePrinter printer = new TablePrinter(new List<DataGridView> { table("Areas", 60) });
             document(printer).PrintPage += (s, e) => e.Cancel = true;
             Assert.Equal(1, printedPages(printer));
-            string path = Path.GetTempFileName();
-            typeof(TablePrinter).GetMethod("saveDGVTable2TextFile", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(printer, new object[] { path });
-            Assert.StartsWith("        #0,", File.ReadAllLines(path)[4]);
-            File.Delete(path);
+            Assert.StartsWith("        #0,", savedText(printer).Split('\n')[4]);
         }
     }
 }

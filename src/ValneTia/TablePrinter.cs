@@ -205,13 +205,13 @@ namespace ValneTia
             g.DrawString(printDate, letterHead, tbrush, pf);
 
 
-            Pen tDarkBluePen = new Pen(Color.Blue, 2);
+            Pen tBluePen = new Pen(Color.Blue, 2);
             //draw under the bottom line.
-            g.DrawLine(tDarkBluePen, printAreaRect.X,
+            g.DrawLine(tBluePen, printAreaRect.X,
                 printAreaRect.Y + printAreaRect.Height,
                 printAreaRect.X + printAreaRect.Width,
                 printAreaRect.Y + printAreaRect.Height);
-            letterHead.Dispose(); tbrush.Dispose(); tDarkBluePen.Dispose();
+            letterHead.Dispose(); tbrush.Dispose(); tBluePen.Dispose();
         }
 
         //
@@ -378,9 +378,9 @@ namespace ValneTia
 
             // The title is centred in the print area and then moved 10 units right, the same
             // indent used for the table.
-            float titleWith = (printAreaRect.Width - FormHeadLetterSize.Width) / 2;
+            float titleOffset = (printAreaRect.Width - FormHeadLetterSize.Width) / 2;
 
-            PointF FormHeadLetterPosition = new PointF(leftMargin + titleWith, topMargin + printAreaRect.Y);
+            PointF FormHeadLetterPosition = new PointF(leftMargin + titleOffset, topMargin + printAreaRect.Y);
 
             g.DrawString(title, FormHeadLetterFont, FormHeadBrush, FormHeadLetterPosition);
             // The first subtitle starts 18 units below the title. Each subtitle drawn adds 12
@@ -392,8 +392,8 @@ namespace ValneTia
                 FormHeadLetterFont.Dispose();
                 FormHeadLetterFont = new Font("Courier New", 10, FontStyle.Bold);
                 FormHeadLetterSize = g.MeasureString(m_subTitle1, FormHeadLetterFont);
-                titleWith = (printAreaRect.Width - FormHeadLetterSize.Width) / 2;
-                FormHeadLetterPosition = new PointF(leftMargin + titleWith, topMargin);
+                titleOffset = (printAreaRect.Width - FormHeadLetterSize.Width) / 2;
+                FormHeadLetterPosition = new PointF(leftMargin + titleOffset, topMargin);
                 g.DrawString(m_subTitle1, FormHeadLetterFont, FormHeadBrush, FormHeadLetterPosition);
                 topMargin += 12;
             }
@@ -403,8 +403,8 @@ namespace ValneTia
                 FormHeadLetterFont.Dispose();
                 FormHeadLetterFont = new Font("Courier New", 10, FontStyle.Bold);
                 FormHeadLetterSize = g.MeasureString(m_subTitle2, FormHeadLetterFont);
-                titleWith = (printAreaRect.Width - FormHeadLetterSize.Width) / 2;
-                FormHeadLetterPosition = new PointF(leftMargin + titleWith, topMargin);
+                titleOffset = (printAreaRect.Width - FormHeadLetterSize.Width) / 2;
+                FormHeadLetterPosition = new PointF(leftMargin + titleOffset, topMargin);
                 g.DrawString(m_subTitle2, FormHeadLetterFont, FormHeadBrush, FormHeadLetterPosition);
                 topMargin += 12;
             }
@@ -434,15 +434,15 @@ namespace ValneTia
                 // ADD EXTENSION IF ITS NOT THERE
                 // if it doesn't contains the extension, add it
                 //
-                string extension = fileDlg.FileName;
+                string fileName = fileDlg.FileName;
                 // This checks for ".txt" anywhere in the path, not only at the end, so a name like
                 // "a.txt.bak" gets no extension added.
-                if (extension.Contains(".txt") == false)
+                if (fileName.Contains(".txt") == false)
                 {
-                    extension += ".txt";
+                    fileName += ".txt";
                 }
 
-                this.saveDGVTable2TextFile(extension);
+                this.saveDGVTable2TextFile(fileName);
             }
         }
 

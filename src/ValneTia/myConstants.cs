@@ -100,7 +100,7 @@ namespace ValneTia
             else
                 yLoc = m_Margin.Y;
 
-            SolidBrush bthput = new SolidBrush(m_TextFormat._ForeColor);
+            SolidBrush textBrush = new SolidBrush(m_TextFormat._ForeColor);
             for (int i = 0; i < list.Count; ++i)
             {
                 string s = (String)list[i];
@@ -117,10 +117,10 @@ namespace ValneTia
                     xLoc = m_Margin.X;
 
                 PointF ptLoc = new PointF(m_DrawAreaRect.X + xLoc, m_DrawAreaRect.Y + yLoc);
-                g.DrawString(s, font, bthput, ptLoc);
+                g.DrawString(s, font, textBrush, ptLoc);
                 yLoc += size.Height;
             }
-            bthput.Dispose();
+            textBrush.Dispose();
 
             Pen myPen = m_TextFormat._PenOfFrame;
             // A frame pen of width 0 means no frame. A null pen throws here.
@@ -394,8 +394,8 @@ namespace ValneTia
 
         public static double reduceEffectiveDigit(double dVal, int nDigit)
         {
-            int siAng = 1;
-            if (dVal < 0) siAng = -1;
+            int sign = 1;
+            if (dVal < 0) sign = -1;
             dVal = Math.Abs(dVal);
 
             // Truncation toward zero makes dExp 0 for every magnitude below 10, including values
@@ -407,14 +407,14 @@ namespace ValneTia
             // 0.1234 with nDigit 2 gives dExp 0, Math.Ceiling(12.34)=13, so 0.13. Zero input gives
             // Log10 of 0, which is negative infinity, so the int cast does not yield a usable
             // exponent.
-            double retVal = (int)Math.Ceiling(dVal * Math.Pow(10, -dExp) * Math.Pow(10, nDigit)) * Math.Pow(10, -nDigit) * Math.Pow(10, dExp) * siAng;
+            double retVal = (int)Math.Ceiling(dVal * Math.Pow(10, -dExp) * Math.Pow(10, nDigit)) * Math.Pow(10, -nDigit) * Math.Pow(10, dExp) * sign;
             return retVal;
         }
 
         public static double eraseNoiseDigit(double dVal, int nDigit)
         {
-            int siAng = 1;
-            if (dVal < 0) siAng = -1;
+            int sign = 1;
+            if (dVal < 0) sign = -1;
             dVal = Math.Abs(dVal);
 
             // Rounds half away from zero at nDigit decimals on the absolute value, and the sign
@@ -422,7 +422,7 @@ namespace ValneTia
             // -2.68, less any binary representation error. The int cast limits the scaled value to
             // the Int32 range.
             dVal = (int)(dVal * Math.Pow(10, nDigit) + 0.5) / Math.Pow(10, nDigit);
-            return siAng * dVal;
+            return sign * dVal;
         }
 
         public static double findMaxValue(List<double> list)
@@ -913,14 +913,14 @@ namespace ValneTia
         /// more follows the block. The page counts as full only in "Print" mode and only if the
         /// next block would pass the print area's height.
         /// </summary>
-        public bool ShowStringBlock(Graphics g, ref float yLoc, Rectangle printAreaRect, int nextStringLockHeight, string ifPrint)
+        public bool ShowStringBlock(Graphics g, ref float yLoc, Rectangle printAreaRect, int nextStringBlockHeight, string ifPrint)
         {
             bool ifPageFull = false;
 
             // The left edge is fixed at 10 past the print area's X. Each rectangle is sized to its
             // own measured text, so the text does not wrap.
-            int w = printAreaRect.X + 10;
-            int h = (int)yLoc;
+            int x = printAreaRect.X + 10;
+            int y = (int)yLoc;
             Pen myPen = new Pen(Color.Black, 0);
             Color backgroundColor = Color.Transparent;
             Color ForegroundColor = Color.Black;
@@ -930,20 +930,20 @@ namespace ValneTia
             if (m_printTextFont == null)
                 m_printTextFont = new Font("Courier New", 9, FontStyle.Regular);
 
-            TextFormat titlFmt = new TextFormat(g, backgroundColor, ForegroundColor, alignment, myPen, m_printTextFont);
+            TextFormat textFmt = new TextFormat(g, backgroundColor, ForegroundColor, alignment, myPen, m_printTextFont);
 
 
             foreach (string s in m_PrintStrinkList)
             {
                 SizeF size = g.MeasureString(s, m_printTextFont);
-                RectangleF rect = new RectangleF(w, h, size.Width, size.Height);
-                FormatedText ftext = new FormatedText(titlFmt, s, rect, margin);
+                RectangleF rect = new RectangleF(x, y, size.Width, size.Height);
+                FormatedText ftext = new FormatedText(textFmt, s, rect, margin);
                 ftext.drawFormatedText(g);
 
-                h += (int)size.Height+5;
+                y += (int)size.Height+5;
             }
-            yLoc = h+10;
-            if (ifPrint == "Print" && (yLoc + nextStringLockHeight) > printAreaRect.Height)
+            yLoc = y+10;
+            if (ifPrint == "Print" && (yLoc + nextStringBlockHeight) > printAreaRect.Height)
             { ifPageFull = true; }
 
             return ifPageFull;

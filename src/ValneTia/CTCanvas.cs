@@ -329,7 +329,7 @@ namespace ValneTia {
             m_SelectedSecYmax = 24;
             // Computed once from the initial 24x24 window, so it is 1.0. It only stretches the X
             // step in the zoom methods.
-            m_RespectRatio = (double)(m_SelectedSecXmax - m_SelectedSecXmin) / (double)(m_SelectedSecYmax - m_SelectedSecYmin); 
+            m_RespectRatio = (double)(m_SelectedSecXmax - m_SelectedSecXmin) / (m_SelectedSecYmax - m_SelectedSecYmin); 
             m_DrawOrg = new Point2D();
 
             Point rulerRefPt = new Point(m_RulerWidth, 0);
@@ -584,20 +584,20 @@ namespace ValneTia {
             Graphics g = m_Graphics;
             Pen p = new Pen(lineColor, 1);
             g.DrawLine(p, p1.X, p1.Y - shift, p2.X, p2.Y - shift);
-            g.DrawLine(p, p1.X, (float)p1.Y, (float)p1.X, (float)p1.Y - shift - 10);
-            g.DrawLine(p, (float)p2.X, (float)p2.Y, (float)p2.X, (float)p2.Y - shift - 10);
+            g.DrawLine(p, p1.X, p1.Y, p1.X, p1.Y - shift - 10);
+            g.DrawLine(p, p2.X, p2.Y, p2.X, p2.Y - shift - 10);
             float arrSz = 8;
             PointF[] aPt1 = {
-                               new PointF((float)p1.X, (float)p1.Y - shift),
-                               new PointF((float)p1.X + arrSz, (float)p1.Y - shift - arrSz/2),
-                               new PointF((float)p1.X + arrSz, (float)p1.Y - shift + arrSz/2)
+                               new PointF(p1.X, p1.Y - shift),
+                               new PointF(p1.X + arrSz, p1.Y - shift - arrSz/2),
+                               new PointF(p1.X + arrSz, p1.Y - shift + arrSz/2)
                            };
             SolidBrush br = new SolidBrush(lineColor);
             g.FillPolygon(br, aPt1);
             PointF[] aPt2 = {
-                               new PointF((float)p2.X, (float)p2.Y - shift),
-                               new PointF((float)p2.X - arrSz, (float)p2.Y - shift + arrSz/2),
-                               new PointF((float)p2.X - arrSz, (float)p2.Y - shift - arrSz/2)
+                               new PointF(p2.X, p2.Y - shift),
+                               new PointF(p2.X - arrSz, p2.Y - shift + arrSz/2),
+                               new PointF(p2.X - arrSz, p2.Y - shift - arrSz/2)
                            };
             g.FillPolygon(br, aPt2);
             // The label has two decimals plus FT, for example 12.5 gives "12.50FT". The decimal
@@ -605,7 +605,7 @@ namespace ValneTia {
             String strDist = dist.ToString("0.00")+"FT";
             Font font1 = new Font("Arial", m_ColorSetting._TextSize);
             SolidBrush br1 = new SolidBrush(textColor);
-            g.DrawString(strDist, font1, br1, ((float)p1.X + (float)p2.X) / 2 - 15, (float)p1.Y - (shift + 15));
+            g.DrawString(strDist, font1, br1, (p1.X + p2.X) / 2 - 15, p1.Y - (shift + 15));
             p.Dispose(); br.Dispose(); font1.Dispose(); br1.Dispose();
          }
 
@@ -623,27 +623,27 @@ namespace ValneTia {
             if (shift < 0) {
                 dshift = shift - 10;
             }
-            g.DrawLine(p, (float)p1.X - shift, (float)p1.Y, (float)p2.X - shift, (float)p2.Y);
-            g.DrawLine(p, (float)p1.X - dshift, (float)p1.Y, (float)p1.X, (float)p1.Y);
-            g.DrawLine(p, (float)p2.X - dshift, (float)p2.Y, (float)p2.X, (float)p2.Y);
+            g.DrawLine(p, p1.X - shift, p1.Y, p2.X - shift, p2.Y);
+            g.DrawLine(p, p1.X - dshift, p1.Y, p1.X, p1.Y);
+            g.DrawLine(p, p2.X - dshift, p2.Y, p2.X, p2.Y);
             float arrSz = 8;
             PointF[] aPt1 = {
-                               new PointF((float)p1.X - shift - arrSz/2, (float)p1.Y - arrSz),
-                               new PointF((float)p1.X - shift + arrSz/2, (float)p1.Y - arrSz),
-                               new PointF((float)p1.X - shift, (float)p1.Y)
+                               new PointF(p1.X - shift - arrSz/2, p1.Y - arrSz),
+                               new PointF(p1.X - shift + arrSz/2, p1.Y - arrSz),
+                               new PointF(p1.X - shift, p1.Y)
                            };
             SolidBrush br = new SolidBrush(lineColor);
             g.FillPolygon(br, aPt1);
             PointF[] aPt2 = {
-                               new PointF((float)p2.X - shift - arrSz/2, (float)p2.Y + arrSz),
-                               new PointF((float)p2.X - shift + arrSz/2, (float)p2.Y + arrSz),
-                               new PointF((float)p2.X - shift, (float)p2.Y)
+                               new PointF(p2.X - shift - arrSz/2, p2.Y + arrSz),
+                               new PointF(p2.X - shift + arrSz/2, p2.Y + arrSz),
+                               new PointF(p2.X - shift, p2.Y)
                            };
             g.FillPolygon(br, aPt2);
             String strDist = dist.ToString("0.00")+"FT";
             Font font1 = new Font("Arial", m_ColorSetting._TextSize);
             SolidBrush br1 = new SolidBrush(textColor);
-            g.DrawString(strDist, font1, br1, (float)p1.X - shift - 25, ((float)p1.Y + (float)p2.Y) / 2 - 10);
+            g.DrawString(strDist, font1, br1, p1.X - shift - 25, (p1.Y + p2.Y) / 2 - 10);
             p.Dispose(); br.Dispose(); font1.Dispose(); br1.Dispose();
          }
 

@@ -174,8 +174,8 @@ namespace ValneTia
 
         private void printPageNumber(Graphics g, Rectangle printAreaRect)
         {
-            PointF pf = new PointF((float)(printAreaRect.X),
-                (float)(printAreaRect.Y + printAreaRect.Height + 10));
+            PointF pf = new PointF(printAreaRect.X,
+                printAreaRect.Y + printAreaRect.Height + 10);
 
             Font letterHead = new Font("Courier New", 10, FontStyle.Bold);
 
@@ -185,8 +185,8 @@ namespace ValneTia
             g.DrawString(printVersion, letterHead, tbrush, pf);
 
 
-            pf = new PointF((float)(printAreaRect.X + printAreaRect.Width / 2),
-            (float)(printAreaRect.Y + printAreaRect.Height + 10));
+            pf = new PointF(printAreaRect.X + printAreaRect.Width / 2,
+            printAreaRect.Y + printAreaRect.Height + 10);
 
             // The page counter goes up once per printed page. It is reset only in print().
             string printPageNumber = "Page. " + (++m_PrintPageNumber).ToString();
@@ -200,7 +200,7 @@ namespace ValneTia
             float tWidth = printAreaRect.Width - tSize.Width;
 
             pf = new PointF(printAreaRect.X + tWidth,
-            (float)(printAreaRect.Y + printAreaRect.Height + 10));
+            printAreaRect.Y + printAreaRect.Height + 10);
 
             g.DrawString(printDate, letterHead, tbrush, pf);
 
@@ -234,7 +234,7 @@ namespace ValneTia
 
             g.Clear(Color.White);
             float dgvX = 0;
-            float dgvY = printAreaRect.Y; ;
+            float dgvY = printAreaRect.Y;
             bool bDrawNextPage = false;
             if (m_iNext == 0)
             {

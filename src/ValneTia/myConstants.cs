@@ -103,7 +103,7 @@ namespace ValneTia
             SolidBrush textBrush = new SolidBrush(m_TextFormat._ForeColor);
             for (int i = 0; i < list.Count; ++i)
             {
-                string s = (String)list[i];
+                string s = list[i];
                 size = g.MeasureString(s, font);
 
                 float xLoc;
@@ -666,7 +666,7 @@ namespace ValneTia
             }
             if (m_lineThick > 0)
             {
-                Pen myPen = new Pen(Color.Black, (float)m_lineThick);
+                Pen myPen = new Pen(Color.Black, m_lineThick);
                 g.DrawRectangle(myPen, boxRect);
                 myPen.Dispose();
             }
@@ -675,7 +675,7 @@ namespace ValneTia
 
             string[] words = m_str.Split(' ');
             List<string> vector = new List<string>();
-            int maxWidth = (int)m_rect.Width - 2 * m_margin.Width;
+            int maxWidth = m_rect.Width - 2 * m_margin.Width;
             string currentString = words[0];
             SizeF size = g.MeasureString(currentString, m_font);
             for (int i = 1; i < words.Count(); ++i)
@@ -707,8 +707,8 @@ namespace ValneTia
             x0 += (int)(m_xy.X+m_margin.Width); int x = x0;
             int y = y0+(int)(m_xy.Y+m_margin.Height);
 
-            int w = (int)m_rect.Width - 2 * m_margin.Width;
-            int hh = (int)m_rect.Height - 2 * m_margin.Height;
+            int w = m_rect.Width - 2 * m_margin.Width;
+            int hh = m_rect.Height - 2 * m_margin.Height;
 
             switch (m_vAlignment)
             {

@@ -34,9 +34,7 @@ namespace CTBent
             int itemCount = this.m_PrintSelection.getPrintItemNumber();
             for (int i = 0; i < itemCount; i++)
             {
-                string tmpItem = this.m_PrintSelection.getPrintItemName(i);
-                bool tmpSelection = this.m_PrintSelection.getIfPrintThisItem(i);
-                this.dataGridView1.Rows.Add(tmpItem, tmpSelection);
+                this.dataGridView1.Rows.Add(this.m_PrintSelection.getPrintItemName(i), this.m_PrintSelection.getIfPrintThisItem(i));
             }
         }
 
@@ -46,10 +44,9 @@ namespace CTBent
         /// </summary>
         private void dataGridView1_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
-            int tmpRowIdx = e.RowIndex;
-            if (e.ColumnIndex == 1 && tmpRowIdx >= 0)
+            if (e.ColumnIndex == 1 && e.RowIndex >= 0)
             {
-                this.m_PrintSelection.reversePrintItem(tmpRowIdx);
+                this.m_PrintSelection.reversePrintItem(e.RowIndex);
                 this.updateThisTable();
             }
         }

@@ -558,8 +558,7 @@ namespace ValneTia {
         /// </summary>
         public double Sec2ScreenLength(double x)
         {
-            double dis = x / m_ScreenScale;
-            return dis;
+            return x / m_ScreenScale;
         }
 
         #region Drawing methods of the class
@@ -1103,8 +1102,7 @@ namespace ValneTia {
                                 g.DrawLine(m_ThickPen, ds, _RulerWidth, ds, _MainCanvas.Height);
                             }
                         }
-                        String strK = k.ToString();
-                        g.DrawString(strK, ftRuler, brRuler, ds, 0);
+                        g.DrawString(k.ToString(), ftRuler, brRuler, ds, 0);
                    }
                     ds -= (float)(12 / _ScreenScale);
                     k = k - 1;
@@ -1124,8 +1122,7 @@ namespace ValneTia {
                                 g.DrawLine(m_ThickPen, ds, _RulerWidth, ds, _MainCanvas.Height);
                             }
                         }
-                        String strK = k.ToString();
-                        g.DrawString(strK, ftRuler, brRuler, ds, 0);
+                        g.DrawString(k.ToString(), ftRuler, brRuler, ds, 0);
                     }
                     ds += (float)(12 / _ScreenScale);
                     k = k + 1;
@@ -1305,8 +1302,7 @@ namespace ValneTia {
                                 g.DrawLine(m_ThickPen, _RulerWidth, ds, _MainCanvas.Width, ds);
                             }
                         }
-                        String strK = k.ToString();
-                        g.DrawString(strK, ftRuler, brRuler, 0, ds);
+                        g.DrawString(k.ToString(), ftRuler, brRuler, 0, ds);
                    }
                     ds += (float)(12 / _ScreenScale);
                     // Moving down the screen goes to lower section Y, so the foot number falls
@@ -1328,8 +1324,7 @@ namespace ValneTia {
                                 g.DrawLine(m_ThickPen, _RulerWidth, ds, _MainCanvas.Width, ds);
                             }
                         }
-                        String strK = k.ToString();
-                        g.DrawString(strK, ftRuler, brRuler, 0, ds);
+                        g.DrawString(k.ToString(), ftRuler, brRuler, 0, ds);
                   }
                     ds -= (float)(12 / _ScreenScale);
                     k = k + 1;

@@ -90,14 +90,11 @@ namespace ValneTia
                 PD.AllowSelection = false;
                 PD.AllowSomePages = false;
 
-                Margins mr;
                 // Margins are in hundredths of an inch. PrintPage sets its own pixel margins and
                 // does not read these.
-                mr = new Margins(150, 100, 100, 100);
-                PD.PrinterSettings.DefaultPageSettings.Margins = mr;
+                PD.PrinterSettings.DefaultPageSettings.Margins = new Margins(150, 100, 100, 100);
 
-                DialogResult DR = PD.ShowDialog();
-                if (DR == DialogResult.OK)
+                if (PD.ShowDialog() == DialogResult.OK)
                 {
                     // The counters are reset before each print run, because PrintPage keeps its
                     // position in fields between calls.

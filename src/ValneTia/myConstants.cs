@@ -274,8 +274,7 @@ namespace ValneTia
         {
             // These are the only bar numbers with nonzero entries in the size, area, diameter and
             // weight tables below. Keep this list in step with those tables.
-            List<int> rebarSzList = new List<int>() {3, 4, 5, 6, 7, 8, 9, 10, 11, 14, 18 };
-            return rebarSzList;
+            return new List<int>() {3, 4, 5, 6, 7, 8, 9, 10, 11, 14, 18 };
         }
 
         public static int rebarMetricSize(int barSz)
@@ -325,30 +324,24 @@ namespace ValneTia
 
         public static string readEngineerName(string line) // read the engineer name
         {
-            string engName;
             // Expects "label,value". A line without a comma throws IndexOutOfRangeException at
             // data[1].
             String[] data = line.Split(',');
-            engName = data[1].Trim();
-            return engName;
+            return data[1].Trim();
         }
 
         public static string readVersionNumber(string line) // read the software version
         {
-            string verNum;
             String[] data = line.Split(',');
-            verNum = data[1].Trim();
-            return verNum;
+            return data[1].Trim();
         }
 
         public static double getDoubleFromTextBox(TextBox textBox)
         {
-            double val = 0.0;
             if (textBox == null)
-                return val;
+                return 0.0;
 
-            val = MyConstants.getDoubleFromString(textBox.Text);
-            return val;
+            return MyConstants.getDoubleFromString(textBox.Text);
         }
 
         public static double getDoubleFromString(String txt)
@@ -407,8 +400,7 @@ namespace ValneTia
             // 0.1234 with nDigit 2 gives dExp 0, Math.Ceiling(12.34)=13, so 0.13. Zero input gives
             // Log10 of 0, which is negative infinity, so the int cast does not yield a usable
             // exponent.
-            double retVal = (int)Math.Ceiling(dVal * Math.Pow(10, -dExp) * Math.Pow(10, nDigit)) * Math.Pow(10, -nDigit) * Math.Pow(10, dExp) * sign;
-            return retVal;
+            return (int)Math.Ceiling(dVal * Math.Pow(10, -dExp) * Math.Pow(10, nDigit)) * Math.Pow(10, -nDigit) * Math.Pow(10, dExp) * sign;
         }
 
         public static double eraseNoiseDigit(double dVal, int nDigit)
@@ -463,13 +455,12 @@ namespace ValneTia
         {
             System.Globalization.NumberFormatInfo numberFormatInfo = System.Globalization.CultureInfo.CurrentCulture.NumberFormat;
             string decimalSeparator = numberFormatInfo.NumberDecimalSeparator;
-            string groupSeparator = numberFormatInfo.NumberGroupSeparator;
             string negativeSign = numberFormatInfo.NegativeSign;
 
             string keyInput = e.KeyChar.ToString();
 
             // Char.IsNumber also admits non-ASCII numeric characters, such as other scripts'
-            // digits and fractions. The group separator is read but not admitted, and paste is not
+            // digits and fractions. The group separator is not admitted, and paste is not
             // filtered.
             if (Char.IsNumber(e.KeyChar))
             {
@@ -498,7 +489,6 @@ namespace ValneTia
         {
             System.Globalization.NumberFormatInfo numberFormatInfo = System.Globalization.CultureInfo.CurrentCulture.NumberFormat;
             string decimalSeparator = numberFormatInfo.NumberDecimalSeparator;
-            string groupSeparator = numberFormatInfo.NumberGroupSeparator;
             string negativeSign = numberFormatInfo.NegativeSign;
 
             string keyInput = e.KeyChar.ToString();
@@ -687,7 +677,7 @@ namespace ValneTia
                 if ((size.Width + szAppW.Width) < maxWidth)
                 {
                     currentString = currentString + " " + words[i];
-                    size = size + g.MeasureString(appW, m_font);
+                    size = size + szAppW;
                 }
                 else
                 {

@@ -53,7 +53,7 @@ namespace ValneTia
         }
 
         // line Color default -- Black
-        private Color color = Color.FromArgb(255, 0, 0, 0);
+        private Color color = Color.Black;
 
         public Color Color
         {
@@ -229,7 +229,7 @@ namespace ValneTia
             IntPtr dcBase = pgBase.GetHdc();
             IntPtr dcBuff = imgGraph.GetHdc();
             // BitBlt copies from Base (pictureBox) to Buff (img).
-            BitBlt(dcBuff, 0, 0, bounds.Width, bounds.Height, dcBase, 0, 0, 0x00CC0020 /*SRCCOPY*/);
+            BitBlt(dcBuff, 0, 0, bounds.Width, bounds.Height, dcBase, 0, 0, (int)CopyPixelOperation.SourceCopy);
             // Each device context is released so that GDI+ can use both Graphics objects again.
             pgBase.ReleaseHdc(dcBase);
             imgGraph.ReleaseHdc(dcBuff);
